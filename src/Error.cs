@@ -106,18 +106,18 @@ public class Pause : MonoBehaviour
 			{
 				// These statics survive Application.LoadLevel, so each race flag, counter and
 				// timer is reset here by hand before the scene reloads.
-				MotorControl.fin = false;
+				MotorControl.RaceFinished = false;
 				MotorControl.start = false;
 				MotorControl.pos = 1;
-				MotorControl.con = 0;
+				MotorControl.CheckpointCount = 0;
 				MotorControl.conb = 0;
-				MotorControl.gam = false;
+				MotorControl.GameActive = false;
 				Text.countdown = 3;
 				Text.countdownActive = false;
 				Text2.gtime = 0;
 				Text2.minutes = 0;
 				Text4.placeAnnounced = 0;
-				MotorControl.dis = false;
+				MotorControl.Disqualified = false;
 	
 				pause = false;
 				resume = false;
@@ -150,18 +150,18 @@ public class Pause : MonoBehaviour
 			fY += fHeight + Screen.height / 40;
 			if(GUI.Button(new Rect(fX , fY, fWidth, fHeight), string.Empty, stMainMenu))
 			{
-				MotorControl.fin = false;
+				MotorControl.RaceFinished = false;
 				MotorControl.start = false;
 				MotorControl.pos = 1;
-				MotorControl.con = 0;
+				MotorControl.CheckpointCount = 0;
 				MotorControl.conb = 0;
-				MotorControl.gam = false;
+				MotorControl.GameActive = false;
 				Text.countdown = 3;
 				Text.countdownActive = false;
 				Text2.gtime = 0;
 				Text2.minutes = 0;
 				Text4.placeAnnounced = 0;
-				MotorControl.dis = false;
+				MotorControl.Disqualified = false;
 				
 				pause = false;
 				resume = false;
@@ -231,10 +231,10 @@ public class Text : MonoBehaviour
 	{
 		if(switchC.IsDownPressed())
 		{
-			if(MotorControl.sw)
-				MotorControl.sw = false;
+			if(MotorControl.UseTiltSteering)
+				MotorControl.UseTiltSteering = false;
 			else
-				MotorControl.sw = true;
+				MotorControl.UseTiltSteering = true;
 		}
 		// The countdown runs from 3 down to -3; below that this block stops and no more ticks are
 		// scheduled.
@@ -251,7 +251,7 @@ public class Text : MonoBehaviour
 			}
 			if(countdownActive)
 			{
-				MotorControl.gam = true;
+				MotorControl.GameActive = true;
 				// Invoke is scheduled only when none is pending, giving one tick per second while
 				// Update keeps running every frame.
 				if(!IsInvoking("d"))
@@ -295,7 +295,7 @@ public class Text2 : MonoBehaviour
 	}
 	void h ()
 	{
-		if(!MotorControl.fin)
+		if(!MotorControl.RaceFinished)
 		{
 			gtime++;
 			// Seconds roll over at 60, so 59 seconds plus one tick becomes 1 min 0 sec.
@@ -342,12 +342,12 @@ public class Text3 : MonoBehaviour
 	}
 	void Update ()
 	{
-		if(MotorControl.dis)
+		if(MotorControl.Disqualified)
 		{
 			guiText.fontSize = 35;
 			guiText.text = "You were disqualified for cutting corners!";
 		}
-		if(MotorControl.fin)
+		if(MotorControl.RaceFinished)
 		{
 			// A first place on levels 1 or 2 offers Next, a first place on level 3 shows the win
 			// text, and any other place offers Restart.
@@ -367,12 +367,12 @@ public class Text3 : MonoBehaviour
 		}
 		if(outcome == 2 && GUI.Button(new Rect(fX, fY, fWidth, fHeight), string.Empty, stRestart))
 		{
-			MotorControl.fin = false;
+			MotorControl.RaceFinished = false;
 			MotorControl.start = false;
 			MotorControl.pos = 1;
-			MotorControl.con = 0;
+			MotorControl.CheckpointCount = 0;
 			MotorControl.conb = 0;
-			MotorControl.gam = false;
+			MotorControl.GameActive = false;
 			Text.countdown = 3;
 			Text.disqualified = false;
 			Text.countdownActive = false;
@@ -380,7 +380,7 @@ public class Text3 : MonoBehaviour
 			Text2.minutes = 0;
 			Text4.placeAnnounced = 0;
 			outcome = 0;
-			MotorControl.dis = false;
+			MotorControl.Disqualified = false;
 			if(Text.Level == 1)
 				Application.LoadLevel(1);
 			if(Text.Level == 2)
@@ -390,12 +390,12 @@ public class Text3 : MonoBehaviour
 		}
 		if(outcome == 1 && GUI.Button(new Rect(fX, fY, fWidth, fHeight), string.Empty, stNext))
 		{
-			MotorControl.fin = false;
+			MotorControl.RaceFinished = false;
 			MotorControl.start = false;
 			MotorControl.pos = 1;
-			MotorControl.con = 0;
+			MotorControl.CheckpointCount = 0;
 			MotorControl.conb = 0;
-			MotorControl.gam = false;
+			MotorControl.GameActive = false;
 			Text.countdown = 3;
 			Text.disqualified = false;
 			Text.countdownActive = false;
@@ -403,7 +403,7 @@ public class Text3 : MonoBehaviour
 			Text2.minutes = 0;
 			Text4.placeAnnounced = 0;
 			outcome = 0;
-			MotorControl.dis = false;
+			MotorControl.Disqualified = false;
 			if(Text.Level == 1)
 				Application.LoadLevel(2);
 			if(Text.Level == 2)
@@ -424,7 +424,7 @@ public class Text4 : MonoBehaviour
 	}
 	void Update ()
 	{
-		if(MotorControl.fin)
+		if(MotorControl.RaceFinished)
 		{
 			// Access only moves up: level 1 unlocks 2 only while access is still 1, and level 2
 			// sets 3.
@@ -475,6 +475,6 @@ public class Text5 : MonoBehaviour
 	}
 	void Update ()
 	{
-		guiText.text = string.Empty + Mathf.FloorToInt(MotorControl.sp) + " KM/H";
+		guiText.text = string.Empty + Mathf.FloorToInt(MotorControl.PlayerSpeed) + " KM/H";
 	}
 }

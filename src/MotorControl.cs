@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public enum JWheelDrive
-{
-    Front,
-    Back,
-    All
-};
-
-
 public class MotorControl : MonoBehaviour
 {
     class WheelData
@@ -276,7 +268,7 @@ public class MotorControl : MonoBehaviour
 							else {steer = -1;}
 						}
 					} else {
-                        if (gameObject.transform.eulerAngles.y < (90 - HeadingTolerance) && gameObject.transform.eulerAngles.y > 270) {steer = 1;}
+                        if (gameObject.transform.eulerAngles.y < (90 - HeadingTolerance) || gameObject.transform.eulerAngles.y > 270) {steer = 1;}
                         else if (gameObject.transform.eulerAngles.y > (90 + HeadingTolerance) && gameObject.transform.eulerAngles.y < 270) {steer = -1;}
 						else {steer = 0;}
 					}
@@ -353,7 +345,7 @@ public class MotorControl : MonoBehaviour
 						}
 					} else {
                         if (gameObject.transform.eulerAngles.y < (270 - HeadingTolerance) && gameObject.transform.eulerAngles.y > 90) {steer = 1;}
-                        else if (gameObject.transform.eulerAngles.y > (270 + HeadingTolerance) && gameObject.transform.eulerAngles.y < 90) { steer = -1; }
+                        else if (gameObject.transform.eulerAngles.y > (270 + HeadingTolerance) || gameObject.transform.eulerAngles.y < 90) { steer = -1; }
 						else {steer = 0;}
 					}
 				}
