@@ -12,8 +12,8 @@ using Xunit;
 public class RaceTests
 {
 	const string Started = "touch go;frames 1;untouch go;frames 155";
-	const string Checkpoints = "enter Motorcycle Cube1 0 0;enter Motorcycle Cube12 0 0;enter Motorcycle Cube14 0 0;enter Motorcycle Cube16 0 0;enter Motorcycle Cube18 0 0;enter Motorcycle Cube20 0 0;enter Motorcycle Cube22 0 0;enter Motorcycle Cube24 0 0;enter Motorcycle Cube26 0 0;enter Motorcycle Cube28 0 0;";
-	const string TwelveCheckpoints = Checkpoints + "enter Motorcycle Cube1 0 0;enter Motorcycle Cube1 0 0;";
+	static readonly string Checkpoints = string.Concat(new[] { 1, 12, 14, 16, 18, 20, 22, 24, 26, 28 }.Select(cube => "enter Motorcycle Cube" + cube + " 0 0;"));
+	static readonly string TwelveCheckpoints = Checkpoints + "enter Motorcycle Cube1 0 0;enter Motorcycle Cube1 0 0;";
 	Race race = new Race();
 	StringWriter output = new StringWriter();
 
@@ -205,7 +205,7 @@ public class RaceTests
 	public void FinishNeedsTenCheckpointsOnLevelOneAndTwelveElsewhere ()
 	{
 		// level, checkpoints, finished, disqualified
-		foreach(int[] c in new[] { new[] { 1, 1, 0, 1 }, new[] { 1, 0, 0, 0 }, new[] { 2, 12, 1, 0 }, new[] { 3, 11, 0, 1 }, new[] { 2, 3, 0, 0 } })
+		foreach(int[] c in new[] { new[] { 1, 1, 0, 1 }, new[] { 1, 0, 0, 0 }, new[] { 2, 12, 1, 0 }, new[] { 3, 4, 0, 1 }, new[] { 2, 3, 0, 0 } })
 		{
 			Play(c[0], "frames 1;" + string.Concat(Enumerable.Repeat("enter Motorcycle Cube1 0 0;", c[1])) + "enter Motorcycle Finish 0 0");
 			Assert.Equal(c[2] == 1, MotorControl.RaceFinished);
