@@ -68,7 +68,7 @@ public class Race
 		pause.MusicOne.audio.Play();
 	}
 
-	MotorControl Bike (string name, Vector3 position, GameObject smoke)
+	static MotorControl Bike (string name, Vector3 position, GameObject smoke)
 	{
 		GameObject bike = new GameObject(name);
 		bike.transform.position = position;
