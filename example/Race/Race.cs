@@ -171,7 +171,8 @@ public class Race
 				Input.touchList.Add(new Touch { position = Centre(word[1]), phase = TouchPhase.Began });
 				return;
 			case "untouch":
-				Input.touchList.RemoveAll(t => t.position.x == Centre(word[1]).x && t.position.y == Centre(word[1]).y);
+				Vector2 centre = Centre(word[1]);
+				Input.touchList.RemoveAll(t => t.position.x == centre.x && t.position.y == centre.y);
 				return;
 			case "key":
 				Input.keysDown.Add(line.Substring(4).Trim().ToLower());

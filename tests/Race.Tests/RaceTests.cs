@@ -67,9 +67,9 @@ public class RaceTests
 		return race.Find(name).GetComponent<MotorControl>();
 	}
 
-	Component[] Children (string bike, string name, Type type)
+	T[] Children<T> (string bike, string name) where T : Component
 	{
-		return Engine.scene.Where(go => go.name == name && go.transform.parent == race.Find(bike).transform).Select(go => go.GetComponent(type)).ToArray();
+		return Engine.scene.Where(go => go.name == name && go.transform.parent == race.Find(bike).transform).Select(go => go.GetComponent<T>()).ToArray();
 	}
 
 	[Fact]
@@ -107,7 +107,7 @@ public class RaceTests
 	{
 		Play(1, Started + ";touch accel;axis Horizontal 1;frames 2");
 		MotorControl bike = Motor("Motorcycle");
-		WheelCollider[] wheels = Children("Motorcycle", "WheelCollider", typeof(WheelCollider)).Cast<WheelCollider>().ToArray();
+		WheelCollider[] wheels = Children<WheelCollider>("Motorcycle", "WheelCollider");
 		Assert.True(wheels[1].motorTorque > 0);
 		Assert.Equal(0, wheels[0].motorTorque);
 		Assert.Equal(30, wheels[0].steerAngle);
@@ -118,9 +118,9 @@ public class RaceTests
 		Assert.True(bike.brakeLights[0].intensity > 0);
 		Assert.InRange(bike.transform.eulerAngles.z, 180, 360);
 		Assert.True(bike.audio.pitch > 1);
-		Component[] smoke = Children("Motorcycle", "WheelParticle", typeof(ParticleEmitter));
-		Assert.False(((ParticleEmitter)smoke[0]).emit);
-		Assert.True(((ParticleEmitter)smoke[1]).emit && smoke[1].audio.isPlaying);
+		ParticleEmitter[] smoke = Children<ParticleEmitter>("Motorcycle", "WheelParticle");
+		Assert.False(smoke[0].emit);
+		Assert.True(smoke[1].emit && smoke[1].audio.isPlaying);
 		Run("axis Jump 0;untouch accel;touch reverse;frames 1");
 		Assert.Equal(2000, wheels[0].brakeTorque);
 	}
