@@ -185,9 +185,8 @@ public class Pause : MonoBehaviour
 		else
 			s = "YOUR_LEADBOLT_SECTION_ID_3";
 		
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		// The wrapper is disposed after the call, but the class and activity references are not.
+		using(AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using(AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
 		using(var LeadBolt = new AndroidJavaObject("com.unity.wrapper.LeadBoltUnity", jo))
 		{
 			LeadBolt.Call("loadAd",s);
@@ -327,9 +326,7 @@ public class Text3 : MonoBehaviour
 	{
 		guiText.text = string.Empty;
 		text.fontSize = 60;
-		// fY is taken from the screen width, not the height, so the button's vertical place
-		// depends on the width.
-		fY = Screen.width / 2.65f;
+		fY = Screen.height / 1.59f;
 		fX = Screen.width / 2.65f;
 		fWidth = Screen.width / 3.6f;
 		fHeight = Screen.height / 6.8f;
