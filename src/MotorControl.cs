@@ -79,7 +79,7 @@ public class MotorControl : MonoBehaviour
 	/// These statics are shared by the player and all bots, and this class never resets them.
 	/// </summary>
 	public static int CheckpointCount;
-	public static int conb;
+	public static int BotCheckpointPassed;
 
 	public static bool RaceFinished;
 	public static bool start; //для бота, если старт, то мотоциклист может ехать
@@ -831,9 +831,9 @@ public class MotorControl : MonoBehaviour
 					Disqualified = true;
 				}
 			}
-			// Bots only count once conb has been set by Cube3 or Cube5. Each bot crossing before
-			// RaceFinished increments pos.
-			if (name == "Bot" && conb == 1) {
+			// Bots only count once BotCheckpointPassed has been set by Cube3 or Cube5. Each bot
+			// crossing before RaceFinished increments pos.
+			if (name == "Bot" && BotCheckpointPassed == 1) {
 				if (!RaceFinished) {
 					pos++;
 				}
@@ -875,7 +875,7 @@ public class MotorControl : MonoBehaviour
 		}
 		if (myTrigger.gameObject.name == "Cube3") {
 			steer = 1;
-			conb = 1;
+			BotCheckpointPassed = 1;
 			trigger = 6;
 		}
 		if (myTrigger.gameObject.name == "Cube4") {
@@ -884,7 +884,7 @@ public class MotorControl : MonoBehaviour
 		}
 		if (myTrigger.gameObject.name == "Cube5") {
 			trigger = 3;
-			conb = 1;
+			BotCheckpointPassed = 1;
 		}
 		if (myTrigger.gameObject.name == "Cube6") {
 			steer = 1;

@@ -110,7 +110,7 @@ public class Pause : MonoBehaviour
 				MotorControl.start = false;
 				MotorControl.pos = 1;
 				MotorControl.CheckpointCount = 0;
-				MotorControl.conb = 0;
+				MotorControl.BotCheckpointPassed = 0;
 				MotorControl.GameActive = false;
 				Text.countdown = 3;
 				Text.countdownActive = false;
@@ -154,7 +154,7 @@ public class Pause : MonoBehaviour
 				MotorControl.start = false;
 				MotorControl.pos = 1;
 				MotorControl.CheckpointCount = 0;
-				MotorControl.conb = 0;
+				MotorControl.BotCheckpointPassed = 0;
 				MotorControl.GameActive = false;
 				Text.countdown = 3;
 				Text.countdownActive = false;

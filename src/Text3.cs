@@ -60,7 +60,7 @@ public class Text3 : MonoBehaviour
 			MotorControl.start = false;
 			MotorControl.pos = 1;
 			MotorControl.CheckpointCount = 0;
-			MotorControl.conb = 0;
+			MotorControl.BotCheckpointPassed = 0;
 			MotorControl.GameActive = false;
 			Text.countdown = 3;
 			Text.disqualified = false;
@@ -83,7 +83,7 @@ public class Text3 : MonoBehaviour
 			MotorControl.start = false;
 			MotorControl.pos = 1;
 			MotorControl.CheckpointCount = 0;
-			MotorControl.conb = 0;
+			MotorControl.BotCheckpointPassed = 0;
 			MotorControl.GameActive = false;
 			Text.countdown = 3;
 			Text.disqualified = false;

@@ -27,7 +27,7 @@ public class RaceTests
 		MotorControl.start = false;
 		MotorControl.pos = 1;
 		MotorControl.CheckpointCount = 0;
-		MotorControl.conb = 0;
+		MotorControl.BotCheckpointPassed = 0;
 		MotorControl.GameActive = false;
 		MotorControl.Disqualified = false;
 		MotorControl.UseTiltSteering = false;
