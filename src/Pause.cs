@@ -114,7 +114,7 @@ public class Pause : MonoBehaviour
 				MotorControl.GameActive = false;
 				Text.countdown = 3;
 				Text.countdownActive = false;
-				Text2.gtime = 0;
+				Text2.seconds = 0;
 				Text2.minutes = 0;
 				Text4.placeAnnounced = 0;
 				MotorControl.Disqualified = false;
@@ -158,7 +158,7 @@ public class Pause : MonoBehaviour
 				MotorControl.GameActive = false;
 				Text.countdown = 3;
 				Text.countdownActive = false;
-				Text2.gtime = 0;
+				Text2.seconds = 0;
 				Text2.minutes = 0;
 				Text4.placeAnnounced = 0;
 				MotorControl.Disqualified = false;

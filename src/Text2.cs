@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class Text2 : MonoBehaviour
 {
-	public static int gtime;
+	public static int seconds;
 	public static int minutes;
 	void Start ()
 	{
-		guiText.text = "Time: " + gtime;
+		guiText.text = "Time: " + seconds;
 	}
 	void Update ()
 	{
-		guiText.text = "Time: " + minutes + " min " + gtime + " sec";
+		guiText.text = "Time: " + minutes + " min " + seconds + " sec";
 		// One tick per second while the race runs; after the finish, h still fires but no longer
 		// adds time.
 		if(MotorControl.start && !IsInvoking("h"))
@@ -20,11 +20,11 @@ public class Text2 : MonoBehaviour
 	{
 		if(!MotorControl.RaceFinished)
 		{
-			gtime++;
+			seconds++;
 			// Seconds roll over at 60, so 59 seconds plus one tick becomes 1 min 0 sec.
-			if(gtime == 60)
+			if(seconds == 60)
 			{
-				gtime = 0;
+				seconds = 0;
 				minutes++;
 			}
 		}

@@ -65,7 +65,7 @@ public class Text3 : MonoBehaviour
 			Text.countdown = 3;
 			Text.disqualified = false;
 			Text.countdownActive = false;
-			Text2.gtime = 0;
+			Text2.seconds = 0;
 			Text2.minutes = 0;
 			Text4.placeAnnounced = 0;
 			outcome = 0;
@@ -88,7 +88,7 @@ public class Text3 : MonoBehaviour
 			Text.countdown = 3;
 			Text.disqualified = false;
 			Text.countdownActive = false;
-			Text2.gtime = 0;
+			Text2.seconds = 0;
 			Text2.minutes = 0;
 			Text4.placeAnnounced = 0;
 			outcome = 0;

@@ -34,7 +34,7 @@ public class RaceTests
 		MotorControl.access = 1;
 		Text.countdown = 3;
 		Text.countdownActive = false;
-		Text2.gtime = 0;
+		Text2.seconds = 0;
 		Text2.minutes = 0;
 		Text4.placeAnnounced = 0;
 		Pause.pause = false;
@@ -229,7 +229,7 @@ public class RaceTests
 	{
 		Play(1, Started + ";frames 102");
 		Assert.Equal("Time: 0 min 2 sec", Shown("Clock"));
-		Text2.gtime = 59;
+		Text2.seconds = 59;
 		Run("frames 51");
 		Assert.Equal("Time: 1 min 0 sec", Shown("Clock"));
 		Run(Checkpoints + "enter Motorcycle Finish 0 0;frames 102");
