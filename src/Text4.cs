@@ -3,7 +3,7 @@ using UnityEngine;
 public class Text4 : MonoBehaviour
 {
 	public static int placeAnnounced;
-	private string pr;
+	private string suffix;
 	public Button PlaceButton;
 	void Start ()
 	{
@@ -31,23 +31,23 @@ public class Text4 : MonoBehaviour
 				switch (MotorControl.pos)
 				{
 					case 1:
-					pr = "st";
+					suffix = "st";
 					break;
 					case 2:
-					pr = "nd";
+					suffix = "nd";
 					break;
 					case 3:
-					pr = "rd";
+					suffix = "rd";
 					break;
 					case 4:
-					pr = "th";
+					suffix = "th";
 					break;
 					case 5:
-					pr = "th";
+					suffix = "th";
 					break;
 				}
 				guiText.fontSize = 85;
-				guiText.text = MotorControl.pos + "-" + pr + " place";
+				guiText.text = MotorControl.pos + "-" + suffix + " place";
 			}
 			placeAnnounced = 1;
 		}
