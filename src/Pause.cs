@@ -177,19 +177,19 @@ public class Pause : MonoBehaviour
 		// Random.Range with ints excludes the upper bound, so rd is 0 to 14 and each of the three
 		// sections gets five values, a one-in-three chance.
 		int rd = Random.Range(0,15);
-		string s;
+		string section;
 		if(rd < 5)
-			s = "YOUR_LEADBOLT_SECTION_ID_1";
+			section = "YOUR_LEADBOLT_SECTION_ID_1";
 		else if(rd < 10)
-			s = "YOUR_LEADBOLT_SECTION_ID_2";
+			section = "YOUR_LEADBOLT_SECTION_ID_2";
 		else
-			s = "YOUR_LEADBOLT_SECTION_ID_3";
+			section = "YOUR_LEADBOLT_SECTION_ID_3";
 		
 		using(AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		using(AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
 		using(var LeadBolt = new AndroidJavaObject("com.unity.wrapper.LeadBoltUnity", jo))
 		{
-			LeadBolt.Call("loadAd",s);
+			LeadBolt.Call("loadAd",section);
 		}
 	}
 }
