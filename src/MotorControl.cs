@@ -584,7 +584,7 @@ public class MotorControl : MonoBehaviour
             if (speed < gears[0] * -10)
                 accel = -accel;
         }
-        else shiftCentre.z = -(accel / (float)currentGear) / 3.0f;
+        else shiftCentre.z = -(accel / currentGear) / 3.0f;
 
         // Smooths toward 5500 × accel, 10% per step. Example: full throttle from rest gives 550,
         // then 1045. Braking below resets it to 0.
@@ -776,9 +776,8 @@ public class MotorControl : MonoBehaviour
                 }
                 else
                 {
-                    float curTorque = c.motorTorque;
                     if (!brake)
-                        c.motorTorque = curTorque * 0.9f + v * 0.1f;
+                        c.motorTorque = c.motorTorque * 0.9f + v * 0.1f;
                 }
             }
 
@@ -801,8 +800,7 @@ public class MotorControl : MonoBehaviour
         {
             // Pitch is 1 at idleRPM and 2 at shiftUpRPM, clamped to 1..10. Example: 1500 rpm with
             // defaults gives 1.5.
-            float mrpm = Mathf.Clamp((1 + ((motorRPM - idleRPM) / (shiftUpRPM - idleRPM)) * 1), 1, 10);
-            audioSource.pitch = mrpm;
+            audioSource.pitch = Mathf.Clamp(1 + (motorRPM - idleRPM) / (shiftUpRPM - idleRPM), 1, 10);
             audioSource.volume = Mathf.MoveTowards(audioSource.volume, 1, 0.02f);
         }
     }
