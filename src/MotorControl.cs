@@ -691,7 +691,7 @@ public class MotorControl : MonoBehaviour
                                     Particle[particleCo].audio.Play();
                                 emitter.emit = true;
                                 // Volume is speed / 25, so it is full at 25 km/h.
-                                Particle[particleCo].audio.volume = Mathf.Clamp(speed / NearAngle, 0, 1);
+                                Particle[particleCo].audio.volume = Mathf.Clamp(speed / 25, 0, 1);
                             }
                         }
                         else
