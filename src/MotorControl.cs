@@ -625,8 +625,8 @@ public class MotorControl : MonoBehaviour
                 if (accel < 0 || (brake == true && w == wheels[1]))//only brake rear wheels
                 {
                     if (brake == true && accel > 0)
-                        brackF = Mathf.Lerp(brackF, 10, accel * dt);
-                    else { brackF = Mathf.Lerp(brackF, 5, 0.2f * dt); }
+                        brakeForce = Mathf.Lerp(brakeForce, 10, accel * dt);
+                    else { brakeForce = Mathf.Lerp(brakeForce, 5, 0.2f * dt); }
                     wantedRPM = 0;
                     c.brakeTorque = brakeTorque;
 
@@ -646,10 +646,10 @@ public class MotorControl : MonoBehaviour
                 if (speed > 1)
                 {
                     if (speed > 20)
-                        brackF = Mathf.Lerp(brackF, 1, 0.01f);
-                    else brackF = Mathf.Lerp(brackF, 3, 0.01f);
+                        brakeForce = Mathf.Lerp(brakeForce, 1, 0.01f);
+                    else brakeForce = Mathf.Lerp(brakeForce, 3, 0.01f);
                 }
-                else brackF = Mathf.Lerp(brackF, 0, 0.01f);
+                else brakeForce = Mathf.Lerp(brakeForce, 0, 0.01f);
 
                 curRotation = w.rotation;
             }
@@ -681,11 +681,11 @@ public class MotorControl : MonoBehaviour
 
                     }
                     ParticleEmitter emitter = Particle[particleCo].GetComponent<ParticleEmitter>();
-                    if ((brake || brackF > 3 || accel < 0))
+                    if ((brake || brakeForce > 3 || accel < 0))
                     {
                         if (speed > 10 && currentGear > 0)
                         {
-                            if (accel < 0 || ((brake == true || brackF > 3) && w == wheels[1]))//only brake rear wheels
+                            if (accel < 0 || ((brake == true || brakeForce > 3) && w == wheels[1]))//only brake rear wheels
                             {
                                 if (!Particle[particleCo].audio.isPlaying)
                                     Particle[particleCo].audio.Play();
@@ -751,16 +751,16 @@ public class MotorControl : MonoBehaviour
         if (motorRPM > 5500)
             motorRPM = 5200;
 
-        int aa = (int)(motorRPM / efficiencyTableStep);
-        if (aa >= efficiencyTable.Length)
-            aa = efficiencyTable.Length - 1;
+        int efficiencyIndex = (int)(motorRPM / efficiencyTableStep);
+        if (efficiencyIndex >= efficiencyTable.Length)
+            efficiencyIndex = efficiencyTable.Length - 1;
 
-        if (aa < 0)
-            aa = 0;
+        if (efficiencyIndex < 0)
+            efficiencyIndex = 0;
 
         // Drive torque is torque × ratio × efficiency. Example: 100 × 9 × 1.0 = 900. Reverse has a
         // negative ratio, so it pushes the other way.
-        float v = (torque * gears[currentGear]) * efficiencyTable[aa];
+        float driveTorque = (torque * gears[currentGear]) * efficiencyTable[efficiencyIndex];
 
         foreach (WheelData w in wheels)
         {
@@ -769,7 +769,7 @@ public class MotorControl : MonoBehaviour
             if (w.motor)
             {
                 // Drive is cut while the wheel already spins faster than wantedRPM. Otherwise
-                // torque moves 10% toward v and is left unchanged while braking.
+                // torque moves 10% toward driveTorque and is left unchanged while braking.
                 if (Mathf.Abs(c.rpm) > Mathf.Abs(wantedRPM))
                 {
                     c.motorTorque = 0;
@@ -777,7 +777,7 @@ public class MotorControl : MonoBehaviour
                 else
                 {
                     if (!brake)
-                        c.motorTorque = c.motorTorque * 0.9f + v * 0.1f;
+                        c.motorTorque = c.motorTorque * 0.9f + driveTorque * 0.1f;
                 }
             }
 
@@ -789,8 +789,8 @@ public class MotorControl : MonoBehaviour
                 c.steerAngle = Mathf.Lerp(c.steerAngle, steer * w.maxSteer, 0.1f);
             else
             {
-                float aa2 = Mathf.Clamp(speed / transform.lossyScale.x / maxSteerAngle, 1, maxSteerAngle);
-                c.steerAngle = steer * (w.maxSteer / aa2);
+                float steerDivisor = Mathf.Clamp(speed / transform.lossyScale.x / maxSteerAngle, 1, maxSteerAngle);
+                c.steerAngle = steer * (w.maxSteer / steerDivisor);
             }
 
 
@@ -806,7 +806,7 @@ public class MotorControl : MonoBehaviour
     }
 
     float curRotation;
-    float brackF;
+    float brakeForce;
 
     WheelData[] wheels;
 
